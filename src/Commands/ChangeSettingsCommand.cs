@@ -41,7 +41,7 @@ namespace CSSourceLauncher.Commands
             if (settingsViewModel.IsApplied)
             {
                 // Only the player name goes to ConfigSettings, while RevSettings also gets the
-                // clan tag and launch line. Only _configSettings is saved here.
+                // clan tag and launch line. Both are saved here.
                 _configSettings.PlayerName = settingsViewModel.PlayerInfo.Name;
 
                 _revSettings.PlayerName = settingsViewModel.PlayerInfo.Name;
@@ -49,6 +49,7 @@ namespace CSSourceLauncher.Commands
                 _revSettings.LaunchLine = settingsViewModel.Startup.LaunchLine;
 
                 _configSettings.Save();
+                _revSettings.Save();
             }
         }
     }

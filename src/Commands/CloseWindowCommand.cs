@@ -11,16 +11,16 @@ namespace CSSourceLauncher.Commands
         private readonly Window _window;
         private readonly bool _isShutdown;
 
-        public CloseWindowCommand(Window window, bool isShutdown)
+        public CloseWindowCommand(Window window, bool isExitApp)
         {
             _window = window;
-            _isShutdown = isShutdown;
+            _isShutdown = isExitApp;
         }
 
         public bool CanExecute(object? parameter) => true;
 
         /// <summary>
-        /// With isShutdown set, Shutdown ends the whole app regardless of open windows. Otherwise
+        /// With isExitApp set, Shutdown ends the whole app regardless of open windows. Otherwise
         /// only this window closes.
         /// </summary>
         public void Execute(object? parameter)

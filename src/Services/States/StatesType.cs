@@ -1,0 +1,10 @@
+namespace CSSourceLauncher.Services.States
+{
+    public enum StatesType
+    {
+        Initialization,
+        Checking,
+        WaitingInstall,
+        WaitingPlay,
+    }
+}

@@ -83,6 +83,10 @@ namespace CSSourceLauncher.Services.Assemblies
             List<string> assets = await _assembliesRepository.GetAssetsFromReleases(AllReleases);
 
             await Download(assets);
+
+            // The installation is counted once, after info.json of the new build is loaded.
+            TryLoad();
+            IncrementInstallations();
         }
 
         public async Task Update()

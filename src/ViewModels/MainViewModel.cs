@@ -150,8 +150,10 @@ namespace CSSourceLauncher.ViewModels
         }
         public void UpdateNews()
         {
-            // Replaces the whole list with fresh view data from the repository.
+            // Replaces the whole list with fresh view data from the repository; the news list
+            // control is bound before start-up fills it, so it is told of the change.
             News = _systemRepository.News.GetViewData();
+            OnPropertyChanged(nameof(News));
         }
 
         private void OnThemeChanged()

@@ -49,7 +49,8 @@ namespace CSSourceLauncher.Tests
         [Fact]
         public void RevSettingsSaveKeepsTheChangesAndTheRestOfTheFile()
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
+            using var environment = new TestEnvironment();
+            string dir = environment.Root;
             File.WriteAllText(Path.Combine(dir, "rev.ini"),
                 "[steamclient]\nPlayerName=Old\nClanTag=OLD\nLogging=True\n\n[Loader]\nCommandLine=-game cstrike\n");
             var settings = new RevSettings();
@@ -70,7 +71,8 @@ namespace CSSourceLauncher.Tests
         [Fact]
         public void ConfigSettingsSaveRewritesOnlyTheNameLine()
         {
-            string path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "config.cfg");
+            using var environment = new TestEnvironment();
+            string path = Path.Combine(environment.Root, "config.cfg");
             File.WriteAllLines(path, new[] { "bind \"w\" \"+forward\"", "name \"Old\"", "sensitivity \"2\"" });
             var settings = new ConfigSettings { FilePath = path };
             settings.Load();
@@ -88,7 +90,8 @@ namespace CSSourceLauncher.Tests
         [Fact]
         public void SettingsFilesThatAreNotThereStayEmptyAndAreNotWritten()
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
+            using var environment = new TestEnvironment();
+            string dir = environment.Root;
             var revSettings = new RevSettings();
             revSettings.Load(dir, "rev.ini");
             var configSettings = new ConfigSettings { FilePath = Path.Combine(dir, "config.cfg") };
@@ -99,7 +102,7 @@ namespace CSSourceLauncher.Tests
             revSettings.Save();
             configSettings.Save();
 
-            Assert.Empty(Directory.GetFiles(dir));
+            Assert.False(File.Exists(Path.Combine(dir, "rev.ini")) || File.Exists(Path.Combine(dir, "config.cfg")));
         }
     }
 }

@@ -1,6 +1,7 @@
 using CSSourceLauncherShared.Models;
 using LibGit2Sharp;
 using Microsoft.Extensions.Configuration;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace CSSourceLauncherShared.Services.Repositories
@@ -54,7 +55,12 @@ namespace CSSourceLauncherShared.Services.Repositories
 
         public void SaveAssemblies()
         {
-            string data = JsonSerializer.Serialize(Assemblies, new JsonSerializerOptions { WriteIndented = true });
+            string data = JsonSerializer.Serialize(Assemblies, new JsonSerializerOptions
+            {
+                // Keeps the build names readable in the repository, as people edit it by hand.
+                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+                WriteIndented = true,
+            });
             File.WriteAllText(Path.Combine(_path, "assemblies.json"), data);
         }
 

@@ -70,7 +70,8 @@ namespace CSSourceLauncher.Commands
 
                     _assembliesService.LoadNewAssembling(_cacheConfig.Model.AssemblingId);
 
-                    // Fail is reported only when LoadNewAssembling leaves no current assembling.
+                    // Fail is reported when LoadNewAssembling leaves no current assembling, and
+                    // when loading, downloading or unpacking throws.
                     if (_assembliesService.CurrentAssembling != null)
                     {
                         // The download goes to the folder chosen in the dialog, and TryLoad runs
@@ -85,7 +86,7 @@ namespace CSSourceLauncher.Commands
                     {
                         Ended?.Invoke(EndStatus.Fail);
                     }
-                });
+                }).ContinueWith(_ => Ended?.Invoke(EndStatus.Fail), TaskContinuationOptions.OnlyOnFaulted);
             }
         }
     }

@@ -12,7 +12,7 @@ namespace CSSourceLauncher.Commands
 
         private Action _executeAction;
 
-        public bool CanExecute(object? parametr)
+        public bool CanExecute(object? parameter)
             => true;
 
         public CustomCommand(Action executeAction)

@@ -139,9 +139,9 @@ namespace CSSourceLauncher.ViewModels
 
             OwnVersion = info.Version;
 
-            if (_systemRepository.Assemblies.TryGetValue(info.Id, out AssemblingModel? assemblingInfo))
+            if (_systemRepository.Assemblies.TryGetValue(info.Id, out AssemblingModel? assemblingModel))
             {
-                ReleaseModel? release = assemblingInfo.GetLastRelease();
+                ReleaseModel? release = assemblingModel.GetLastRelease();
                 if (release != null)
                 {
                     CurrentVersion = release.Version;

@@ -25,9 +25,9 @@ namespace CSSourceLauncher.Services.Assemblies
             _cacheConfig = cacheConfig;
         }
 
-        public void LoadNewAssembling(string assemblingType)
+        public void LoadNewAssembling(string assemblingId)
         {
-            if (_systemRepository.Assemblies.TryGetValue(assemblingType, out AssemblingModel model))
+            if (_systemRepository.Assemblies.TryGetValue(assemblingId, out AssemblingModel model))
             {
                 CurrentAssembling = new Assembling(model, _assembliesRepository, _cacheConfig, _systemRepository);
                 CurrentAssembling.TryLoad();

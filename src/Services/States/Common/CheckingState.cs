@@ -49,12 +49,12 @@ namespace CSSourceLauncher.Services.States.Common
 
             _mainViewModel.UpdateVersions();
 
-            bool dirExit = string.IsNullOrEmpty(_cacheConfig.Model.AssemblingPath) == false &&
+            bool dirExist = string.IsNullOrEmpty(_cacheConfig.Model.AssemblingPath) == false &&
                 Directory.Exists(_cacheConfig.Model.AssemblingPath) == true &&
                 Directory.EnumerateFileSystemEntries(_cacheConfig.Model.AssemblingPath).Any();
-            bool infoExist = dirExit && File.Exists(Path.Combine(_cacheConfig.Model.AssemblingPath, "info.json"));
+            bool infoExist = dirExist && File.Exists(Path.Combine(_cacheConfig.Model.AssemblingPath, "info.json"));
 
-            if (dirExit == false || infoExist == false)
+            if (dirExist == false || infoExist == false)
             {
                 statesService.ChangeState(StatesType.WaitingInstall);
             }

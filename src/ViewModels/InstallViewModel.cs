@@ -59,8 +59,7 @@ namespace CSSourceLauncher.ViewModels
                 string assemblingName = Assemblings[_selectedIndex];
                 // Maps the shown name back to its repository key. With duplicate names the first
                 // match wins; with no match the default pair gives a null key.
-                string key = _systemRepository.Assemblies.FirstOrDefault(kv => kv.Value.Name == assemblingName).Key;
-                return key;
+                return _systemRepository.Assemblies.FirstOrDefault(kv => kv.Value.Name == assemblingName).Key;
             }
         }
 

@@ -101,7 +101,7 @@ namespace CSSourceLauncher.Services.Assemblies
 
         public void TryLoad()
         {
-            if((string.IsNullOrEmpty(_cacheConfig.Model.AssemblingPath) || Directory.Exists(_cacheConfig.Model.AssemblingPath) == false) == false)
+            if(string.IsNullOrEmpty(_cacheConfig.Model.AssemblingPath) == false && Directory.Exists(_cacheConfig.Model.AssemblingPath))
             {
                 OutputDir = _cacheConfig.Model.AssemblingPath;
 
